@@ -158,6 +158,24 @@ public class GDK_GameController : MonoBehaviour
     {
         LevelTime += 30;
     }
+
+#if UNITY_EDITOR
+    /// <summary>
+    /// Draws StartLevel as a slider from 1 to the number of levels
+    /// </summary>
+    private int TotalLevels(int value, GUIContent label)
+    {
+        return UnityEditor.EditorGUILayout.IntSlider(label, value, 1, Levels.Length);
+    }
+
+    /// <summary>
+    /// Draws StartPlayer as a slider from 1 to the number of players
+    /// </summary>
+    private int TotalPlayers(int value, GUIContent label)
+    {
+        return UnityEditor.EditorGUILayout.IntSlider(label, value, 1, Players.Length);
+    }
+#endif
     #endregion
 
     #region Unity API
@@ -298,9 +316,6 @@ public class GDK_GameController : MonoBehaviour
     /// </summary>
     private void InitializeLevel()
     {
-        // Cleared before the switch below, so the DebugStartPlayer branches never run and the
-        // player always comes from the level's primary player or from the selection scene.
-        DebugStartPlayer = false;
         // Deactivate all Levels
         if (Levels.Length > 0)
         {
@@ -461,8 +476,8 @@ public class GDK_GameController : MonoBehaviour
                 DeactivatePlayer(currentPlayer, DisableCurrentPlayer);
             }
 
-            // Works from currentPlayer, not PlayerIndex, so the controls enabled are those of the
-            // current player even when another index is passed.
+            // The player at PlayerIndex becomes the current one, whose controls are enabled.
+            currentPlayer = PlayerIndex;
             SwitchControls();
             // Activate Selected Player
             ActivatePlayer(PlayerIndex);
@@ -763,9 +778,8 @@ public class GDK_GameController : MonoBehaviour
     /// </summary>
     private void GameTimer()
     {
-        // These two not-equal tests are joined with ||, so the outer condition holds in every
-        // state and the inner tests decide what happens.
-        if (!GameManager.Instance.CurrentGameState.Equals(GameState.GamePaused) || !GameManager.Instance.CurrentGameState.Equals(GameState.GameLoose))
+        // Counts only while the game is neither paused nor lost.
+        if (!GameManager.Instance.CurrentGameState.Equals(GameState.GamePaused) && !GameManager.Instance.CurrentGameState.Equals(GameState.GameLoose))
         {
             // Decrease time every second
             if (LevelTime >= 0 && !GameManager.Instance.CurrentGameState.Equals(GameState.GameLoose) && GameManager.Instance.Objectives > 0)
@@ -946,8 +960,7 @@ public class GDK_GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Shared fields; reward keeps its last value between calls. If no condition matches, an amount
-    /// from an earlier reward or level is returned again.
+    /// Shared fields; reward is 0 when no condition matches.
     /// </summary>
     float TimePerct;
     int reward;
@@ -961,6 +974,7 @@ public class GDK_GameController : MonoBehaviour
         // Remaining time as a percentage of the level's full time. Example: 45 s left of 150 s
         // gives 30. A level set to 0:00 divides by zero here.
         TimePerct = (float)LevelTime / ((Levels[currentLevel - 1].Minutes * 60) + Levels[currentLevel - 1].Seconds) * 100f;
+        reward = 0;
 
         for (int j = 0; j < Levels[currentLevel - 1].LevelRewards[index].RewardConditions.Length; j++)
         {
