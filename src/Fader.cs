@@ -38,7 +38,6 @@ namespace BrireLio.GameDevKit.GameController
         {
             Screen = gameObject.AddComponent<CanvasGroup>();
             Screen.alpha = 0f;
-            Screen.blocksRaycasts = false;
         }
         #endregion
 

@@ -8,10 +8,8 @@ namespace BrireLio.GameDevKit.GameController
         #region Settings
         private const int PlayableLevels = 10;
         private const float FadeDuration = 0.5f;
-
-        // For each scene, in the order of Scenes: its ad sequence id, and whether it shows ads
-        private static readonly int[] SceneSequenceIDs = { 0, 1, 2, 3, 4, 5 };
-        private static readonly bool[] SceneAdStatus = { false, false, false, false, false, true };
+        // Only the gameplay scene shows ads
+        private const Scenes AdScene = Scenes.GamePlay;
         #endregion
 
         public static int GetPlayableLevels()
@@ -24,14 +22,17 @@ namespace BrireLio.GameDevKit.GameController
             return FadeDuration;
         }
 
+        /// <summary>
+        /// The scene's ad sequence id: its place in Scenes
+        /// </summary>
         public static int GetCurrentSceneSequenceID(Scenes scene)
         {
-            return SceneSequenceIDs[(int)scene];
+            return (int)scene;
         }
 
         public static bool GetCurrentSceneAdStatus(Scenes scene)
         {
-            return SceneAdStatus[(int)scene];
+            return scene == AdScene;
         }
     }
 }

@@ -26,14 +26,14 @@ namespace UnityEngine
             EngineLoop.Resume(entry);
         }
 
-        public void StopAllCoroutines() { EngineLoop.Routines.RemoveAll(r => r.Owner == this); }
+        public void StopAllCoroutines() { EngineLoop.Routines.RemoveAll(r => ReferenceEquals(r.Owner, this)); }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             EngineLoop.Invokes.Add(new EngineLoop.Invoke { Owner = this, MethodName = methodName, Due = EngineLoop.Now + time, Rate = repeatRate });
         }
 
-        public void CancelInvoke() { EngineLoop.Invokes.RemoveAll(i => i.Owner == this); }
+        public void CancelInvoke() { EngineLoop.Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this)); }
     }
 
     public class WaitForSeconds
@@ -65,8 +65,9 @@ namespace UnityEngine
         /// </summary>
         public static void Run(float seconds)
         {
+            int frames = (int)Math.Round(seconds / FrameLength);
             CallPendingStarts();
-            for (int frame = 0; frame < (int)Math.Round(seconds / FrameLength); frame++)
+            for (int frame = 0; frame < frames; frame++)
             {
                 Time.deltaTime = FrameLength * Time.timeScale;
                 Now += Time.deltaTime;
