@@ -117,7 +117,7 @@ public static class GamePlayScene
             PrimaryPlayer = new PlayerSpawn { PlayerIndex = (number - 1) % 3, SpawnPoint = SpawnPoint(spawns, number, 0) },
             EnableSecondaryPlayers = true,
             SecondaryPlayers = new[] { new PlayerSpawn { PlayerIndex = number % 3, SpawnPoint = SpawnPoint(spawns, number, 1) } },
-            Objectives = Enumerable.Range(1, number == 11 ? 10 : 3).Select(k => Objective(level, k)).ToArray(),
+            Objectives = Enumerable.Range(1, number == 11 ? 10 : number == 13 ? 1 : 3).Select(k => Objective(level, k)).ToArray(),
             Items = new[] { new ItemSpawn { Item = Child<Transform>(name + " Item", level).gameObject, SpawnPoint = SpawnPoint(spawns, number, 2) } },
             EnableRewards = true,
             LevelRewards = new[]

@@ -634,6 +634,10 @@ public class GDK_GameController : MonoBehaviour
             TotalObjectives = Levels[10].Objectives.Length;
             RemainingObjectives = Levels[10].Objectives.Length;
         }
+        else if (survivalMode)
+        {
+            TotalObjectives = Levels[12].Objectives.Length;
+        }
         else
         {
             TotalObjectives = Levels[currentLevel - 1].Objectives.Length;
@@ -817,10 +821,10 @@ public class GDK_GameController : MonoBehaviour
     /// </summary>
     public void CheckLevelStatus(int ReasonIndex)
     {
-        // Each call completes one objective and runs its callback, indexed by CompletedObjectives
-        // before the increment. Extra calls after all objectives are done leave the count
-        // unchanged.
-        if (CompletedObjectives != TotalObjectives)
+        // Each call that is not a loss completes one objective and runs its callback, indexed by
+        // CompletedObjectives before the increment. Extra calls after all objectives are done
+        // leave the count unchanged.
+        if (CompletedObjectives != TotalObjectives && !GameManager.Instance.CurrentGameState.Equals(GameState.GameLoose))
         {
             if (Levels[currentLevel - 1].Objectives[CompletedObjectives].OnObjectiveComplete != null)
             {

@@ -40,7 +40,7 @@ public class JobTests : SceneTest
     [Theory]
     [InlineData("ffa", 11, "This is Free for All", 10)]
     [InlineData("tdm", 12, "Team up", 3)]
-    [InlineData("survival", 13, "Survive the enemy waves", 3)]
+    [InlineData("survival", 13, "Survive the enemy waves", 1)]
     public void StartGameMode(string mode, int map, string brief, int objectives)
     {
         Program.StartGame(4, mode);

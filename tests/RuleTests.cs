@@ -108,6 +108,6 @@ public class RuleTests : SceneTest
 
         Assert.Equal("1", GamePlayScene.AlliesKillTxt.text);
         Assert.Equal(2, UnityEngine.Object.FindObjectOfType<WaveManagerP>().EnemiesLeft);
-        Assert.Equal(3, GameManager.Instance.Objectives);
+        Assert.Equal(1, GameManager.Instance.Objectives);
     }
 }
