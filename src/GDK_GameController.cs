@@ -499,10 +499,10 @@ public class GDK_GameController : MonoBehaviour
     /// Simply deactives the player gameobject
     /// </summary>
     /// <param name="PlayerIndex"></param>
-    /// <param name="isActive"></param>
-    private void DeactivatePlayer(int PlayerIndex, bool isActive)
+    /// <param name="DisablePlayer"></param>
+    private void DeactivatePlayer(int PlayerIndex, bool DisablePlayer)
     {
-        if (isActive)
+        if (DisablePlayer)
         {
             MainPlayer.SetActive(false);
         }
